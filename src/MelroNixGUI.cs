@@ -16,6 +16,16 @@ namespace MelroNix
             // after the form is created again.
             String[] ports = System.IO.Ports.SerialPort.GetPortNames();
             comPortComboBox.Items.AddRange(ports);
+
+            // Closing by the user only hides this single window, so that the menu entry can show it again.
+            FormClosing += (sender, e) =>
+            {
+                if (e.CloseReason == CloseReason.UserClosing)
+                {
+                    e.Cancel = true;
+                    Hide();
+                }
+            };
         }
 
         private void connectButton_Click(object sender, EventArgs e)

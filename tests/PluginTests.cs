@@ -27,7 +27,7 @@ namespace MelroNix.Tests
         public void Dispose()
         {
             foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
-                form.Close();
+                form.Dispose();
             monitor.Dispose();
             container.Dispose();
         }
@@ -75,6 +75,10 @@ namespace MelroNix.Tests
             Form window = ConnectWindow();
             Assert.True(window.Visible);
             Assert.False(window.Modal);
+
+            window.Close();
+            Assert.Same(window, ConnectWindow());
+            Assert.True(window.Visible);
         }
 
         [Fact]
