@@ -45,7 +45,7 @@ namespace MelroNix
                 port = p;
                 new Thread(() => Read(p)) { IsBackground = true }.Start();
             }
-            catch (Exception e) when (e is IOException || e is ArgumentException || e is UnauthorizedAccessException || e is InvalidOperationException)
+            catch (Exception e) when (e is IOException || e is ArgumentException || e is UnauthorizedAccessException)
             {
             }
         }
